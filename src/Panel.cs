@@ -178,6 +178,13 @@ public partial class Panel : MonoBehaviour {
 		for(int i=wolej;i<przerwij;i++)wartosc += decyzje[i].Length;
 		return wartosc;
 	}
+	/// <summary>
+	/// The vision (the slot of the last decision made), then the variant (the choice made there).
+	/// </summary>
+	public virtual string IdPrzyszlosci(){
+		int id = int.Parse(scenariuszDecyzje.text.Split('\n')[DecyzjaId(-1)-1].Split(';')[0]);
+		return id+decyzje[id].Substring(DecyzjaId(id)-1,1);
+	}
 	public virtual void Poczatek(){
 		etap = 0;
 		string[] komenda = zawartosc[etap].Split(';');
