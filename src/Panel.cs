@@ -187,12 +187,14 @@ public partial class Panel : MonoBehaviour {
 	}
 	public virtual void Poczatek(){
 		etap = 0;
+		etapPrzyszlosc = 0;
 		string[] komenda = zawartosc[etap].Split(';');
 		dane = new string[]{komenda[0],komenda[1],string.Empty,komenda[3],};
 		decyzje = new string[4];
 		for(int i=0;i<4;i++)decyzje[i] = string.Empty;
 	}
 	public virtual void NowaGra(){
+		if(decyzja>=0)Decyzja(new bool[]{true,false});
 		Poczatek();
 		Okno(2);
 	}

@@ -51,6 +51,11 @@ public class Testy {
 		Assert.Equal("[game] background 2, portrait none\nAnna: We made it to the city.",Gra(""));
 	}
 	[Fact]
+	public void NowaGraZPrzyszlosciIZDecyzji(){
+		Assert.Equal(Poczatek,Gra("new","","","choose 0","","esc","new"));
+		Assert.Equal(Poczatek,Gra("","","esc","new"));
+	}
+	[Fact]
 	public void ZapisDoSlotuPoczatekPomija(){
 		Assert.StartsWith("[slots] 0: Empty",Gra("save","slot 0"));
 		Assert.Equal(Poczatek,Gra("esc","new","esc","save","slot 3"));
