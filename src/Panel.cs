@@ -95,8 +95,7 @@ public partial class Panel : MonoBehaviour {
 				string[] b = czlon[2].Split('*');
 				int a;
 				if(etapPrzyszlosc==0){
-					int[] d = new int[]{int.Parse(b[0]),int.Parse(b[1]),};
-					a = int.Parse(decyzje[d[0]].Substring(d[1],1));
+					a = int.Parse(decyzje[int.Parse(b[0])].Substring(int.Parse(b[1]),1));
 					czlon[2] = b[a+2];
 				}else{
 					a = int.Parse(dane[2].Substring(1,1));
@@ -123,10 +122,10 @@ public partial class Panel : MonoBehaviour {
 				Sprite s = (Sprite)Resources.Load("Bohaterka/"+n,typeof(Sprite));
 				if(s){
 					if(obraz[0].sprite.name!=n)obraz[0].sprite = s;
-					int a = 1;obraz[0].color = new Color(obraz[0].color.r,obraz[0].color.g,obraz[0].color.b,a);
+					obraz[0].color = new Color(obraz[0].color.r,obraz[0].color.g,obraz[0].color.b,1);
 				}
 			}else{
-				int a = 0;obraz[0].color = new Color(obraz[0].color.r,obraz[0].color.g,obraz[0].color.b,a);
+				obraz[0].color = new Color(obraz[0].color.r,obraz[0].color.g,obraz[0].color.b,0);
 			}
 			if(czlon[3].Length>0)dane[3] = czlon[3];
 			n = dane[3];
@@ -134,9 +133,9 @@ public partial class Panel : MonoBehaviour {
 			// state and only "0" hides it.
 			if(n.Length>0)if(n!="0"){
 				obraz[1].sprite = (Sprite)Resources.Load("Tlo/"+n,typeof(Sprite));
-				int a = 1;obraz[1].color = new Color(obraz[1].color.r,obraz[1].color.g,obraz[1].color.b,a);
+				obraz[1].color = new Color(obraz[1].color.r,obraz[1].color.g,obraz[1].color.b,1);
 			}else{
-				int a = 0;obraz[1].color = new Color(obraz[1].color.r,obraz[1].color.g,obraz[1].color.b,a);
+				obraz[1].color = new Color(obraz[1].color.r,obraz[1].color.g,obraz[1].color.b,0);
 			}
 		}
 	}
@@ -232,7 +231,7 @@ public partial class Panel : MonoBehaviour {
 			PlayerPrefs.SetInt(id+"EtapPrzyszlosc",etapPrzyszlosc-dodajOdejmij[1]);
 			PlayerPrefs.SetInt("Id",id);
 			AktualizacjaSlot(obiekt);
-		}else if(automatyczny==false||automatyczny==true&&etap==0){
+		}else if(!automatyczny||etap==0){
 			if(decyzja>=0)Decyzja(new bool[]{true,false});
 			for(int i=0;i<4;i++){
 				decyzje[i] = PlayerPrefs.GetString(id+"Decyzje"+i);
