@@ -142,9 +142,9 @@ public partial class Panel : MonoBehaviour {
 	public virtual bool ZabronionaNazwa(string nazwa){
 		return nazwa=="Lucas"||nazwa=="???"||nazwa==string.Empty||nazwa=="\"Bandit\"";
 	}
-	public virtual void Decyzja(bool[] wynik){
-		tekst[0].transform.parent.gameObject.SetActive(wynik[0]);
-		if(wynik[1]){
+	public virtual void Decyzja(bool[] widocznosc){
+		tekst[0].transform.parent.gameObject.SetActive(widocznosc[0]);
+		if(widocznosc[1]){
 			int id = DecyzjaId(-1);
 			// The decision line is picked by the total number of choices already made across all
 			// four slots, so the file lines must follow that order.
@@ -153,7 +153,7 @@ public partial class Panel : MonoBehaviour {
 			tekstDecyzja[0].text = d[1];
 			tekstDecyzja[1].text = d[2];
 		}
-		tekstDecyzja[0].transform.parent.parent.gameObject.SetActive(wynik[1]);
+		tekstDecyzja[0].transform.parent.parent.gameObject.SetActive(widocznosc[1]);
 	}
 	public virtual void DokonanoDecyzji(int i){
 		decyzje[decyzja] += i+string.Empty;
@@ -166,15 +166,15 @@ public partial class Panel : MonoBehaviour {
 	/// </summary>
 	public virtual int DecyzjaId(int id){
 		int wartosc = 0;
-		int wolej,przerwij;
+		int pierwszy,koniec;
 		if(id>=0){
-			wolej = id;
-			przerwij = id+1;
+			pierwszy = id;
+			koniec = id+1;
 		}else{
-			wolej = 0;
-			przerwij = 4;
+			pierwszy = 0;
+			koniec = 4;
 		}
-		for(int i=wolej;i<przerwij;i++)wartosc += decyzje[i].Length;
+		for(int i=pierwszy;i<koniec;i++)wartosc += decyzje[i].Length;
 		return wartosc;
 	}
 	/// <summary>
@@ -200,9 +200,9 @@ public partial class Panel : MonoBehaviour {
 	public virtual void Kontynuacja(){
 		Slot(null);
 	}
-	public virtual void UkazanieSlotow(bool wynik){
+	public virtual void UkazanieSlotow(bool zapisywanie){
 		Okno(1);
-		zapis = wynik;
+		zapis = zapisywanie;
 	}
 	public virtual void Slot(Transform obiekt){
 		int id;
