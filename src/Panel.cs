@@ -172,7 +172,7 @@ public partial class Panel : MonoBehaviour {
 			koniec = id+1;
 		}else{
 			pierwszy = 0;
-			koniec = 4;
+			koniec = decyzje.Length;
 		}
 		for(int i=pierwszy;i<koniec;i++)wartosc += decyzje[i].Length;
 		return wartosc;
@@ -190,7 +190,7 @@ public partial class Panel : MonoBehaviour {
 		string[] komenda = zawartosc[etap].Split(';');
 		dane = new string[]{komenda[0],komenda[1],string.Empty,komenda[3],};
 		decyzje = new string[4];
-		for(int i=0;i<4;i++)decyzje[i] = string.Empty;
+		for(int i=0;i<decyzje.Length;i++)decyzje[i] = string.Empty;
 	}
 	public virtual void NowaGra(){
 		if(decyzja>=0)Decyzja(new bool[]{true,false});
